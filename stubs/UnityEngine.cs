@@ -240,7 +240,7 @@ namespace UnityEngine
             return operation;
         }
 
-        /// <summary>One frame of the given seconds: Start, Update, due Invokes, then coroutines.</summary>
+        /// <summary>One frame of the given seconds: Start, Update, due Invokes, scene loads, then coroutines.</summary>
         public static void Frame(float seconds)
         {
             if (pending != null) Load(pending.Value);
@@ -259,11 +259,11 @@ namespace UnityEngine
                 invokes.Remove(call);
                 Send(call.who, call.method);
             }
+            foreach (AsyncOperation operation in loads.ToList()) operation.Step();
             foreach (var r in waiting.Where(routines.Contains))
             {
                 if (!r.who.gameObject.activeInHierarchy || !r.routine.MoveNext()) routines.Remove(r);
             }
-            foreach (AsyncOperation operation in loads.ToList()) operation.Step();
             key = null;
         }
 
