@@ -53,7 +53,7 @@ public class GameTests
         Time.timeScale = 0f;
         Program.Open(0);
         Assert.Equal(1f, Time.timeScale);
-        Assert.True(UnityEngine.Advertisements.Advertisement.IsReady());
+        Assert.Contains("Unity Ads initialized", Log);
         Assert.False(Shown("RateUsDialog") || Shown("ExitDialog"));
         Assert.True(Shown("MainMenuButtons"));
         Assert.True(PlayGames.authenticated);
