@@ -29,14 +29,13 @@ namespace AudienceNetwork
             else InterstitialAdDidFailWithError?.Invoke("No placement id");
         }
 
-        public bool Show()
+        public void Show()
         {
-            if (!loaded) return false;
+            if (!loaded) return;
             loaded = false;
             Debug.Log("Audience Network interstitial shown for " + placementId);
             InterstitialAdWillLogImpression?.Invoke();
             interstitialAdDidClose?.Invoke();
-            return true;
         }
 
         public void Dispose() { loaded = false; }
