@@ -292,13 +292,13 @@ public class GameplayScript : MonoBehaviour {
 
     public void Cash1()
     {
-        Cash2(50);
+        DeductCash(50);
     }
 
     /// <summary>
     /// There is no lower bound: a balance of 30 minus 50 stores -20.
     /// </summary>
-    void Cash2(int cashfail)
+    void DeductCash(int cashfail)
     {
         int currentCash = PlayerPrefs.GetInt("UserCash");
         currentCash = currentCash - cashfail;
@@ -313,10 +313,10 @@ public class GameplayScript : MonoBehaviour {
     /// <summary>
     /// This overload adds the amount. The public Cash3() passes 100.
     /// </summary>
-    void Cash3(int cashfail)
+    void Cash3(int cashWin)
     {
         int currentCash = PlayerPrefs.GetInt("UserCash");
-        currentCash = currentCash + cashfail;
+        currentCash = currentCash + cashWin;
         PlayerPrefs.SetInt("UserCash", currentCash);
     }
 
