@@ -34,7 +34,6 @@ public class LoadingScene1 : MonoBehaviour
         while (!async.isDone)
         {
             sliders.value = async.progress;
-            float progress = Mathf.Clamp01(async.progress / 0.9f);
 
             // An exact compare, because Unity holds progress at exactly 0.9 while activation is
             // blocked.
